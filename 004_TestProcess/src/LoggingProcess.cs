@@ -1,0 +1,26 @@
+using System;
+using System.Security;
+using BrireTor.CodeSchedule.Library;
+using System.Threading;
+
+namespace TestProcess
+{
+    [Serializable]
+    public class LoggingProcess : CodeScheduleProcess
+    {
+        // dummy logging process
+        public override bool Execute()
+        {
+            string messageFromConfigFile = GetSetting("Message");            
+            
+            for (int i = 1; i <= 5; i++)
+            {
+                Log.LogInfo(messageFromConfigFile + " - [logging process] call " + i);
+                Message = "executing call " + i;
+                Thread.Sleep(5000);
+            }
+
+            return true;
+        }
+    }
+}
