@@ -8,8 +8,6 @@ using System.Security.Permissions;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Csla.Security;
-using Csla.DataPortalClient;
 
 namespace BrireTor.CodeSchedule.Library
 {

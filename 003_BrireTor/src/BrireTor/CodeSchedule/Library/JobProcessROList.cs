@@ -9,8 +9,6 @@ using System.Security.Permissions;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Csla.Security;
-using Csla.DataPortalClient;
 using BrireTor.Common.Data;
 
 namespace BrireTor.CodeSchedule.Library

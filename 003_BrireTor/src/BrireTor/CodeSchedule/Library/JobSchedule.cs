@@ -9,6 +9,7 @@ namespace BrireTor.CodeSchedule.Library
     using Csla.Data;
     using System.Data.SqlClient;
     using BrireTor.Common.Util;
+    using BrireTor.CodeSchedule.Library.Util;
     using BrireTor.Common.Data;
 
 

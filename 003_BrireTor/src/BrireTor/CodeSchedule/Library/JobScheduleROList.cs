@@ -4,9 +4,7 @@ using System.Linq;
 using System.Web;
 using Csla;
 using Csla.Data;
-using Csla.Web;
 using Csla.Validation;
-using Csla.Security;
 using BrireTor.Common.Data;
 
 namespace BrireTor.CodeSchedule.Library

@@ -7,8 +7,6 @@ using System.Security.Principal;
 using System.Security.Permissions;
 using Csla;
 using Csla.Data;
-using Csla.Security;
-using Csla.DataPortalClient;
 
 namespace BrireTor.CodeSchedule.Library
 {

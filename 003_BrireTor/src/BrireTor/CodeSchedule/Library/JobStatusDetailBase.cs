@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Security.Principal;
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using Csla.Validation;
 using BrireTor.Common.Data;
 

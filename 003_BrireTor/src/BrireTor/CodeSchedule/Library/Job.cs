@@ -6,9 +6,9 @@ using Csla;
 using Csla.Data;
 using Csla.Core;
 using Csla.Validation;
-using Acme.Common.Util;
+using BrireTor.Common.Util;
 
-namespace Acme.CodeSchedule.Library
+namespace BrireTor.CodeSchedule.Library
 {
     [Serializable]
     public class Job : JobBase<Job>

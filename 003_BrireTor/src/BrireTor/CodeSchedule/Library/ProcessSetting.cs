@@ -6,7 +6,7 @@ using Csla.Data;
 using Csla.Core;
 using Csla.Validation;
 
-namespace Acme.CodeSchedule.Library
+namespace BrireTor.CodeSchedule.Library
 {
     [Serializable]
     public class ProcessSetting : ProcessSettingBase<ProcessSetting>

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Web;
 using log4net;
 
-namespace Acme.CodeSchedule.Library
+namespace BrireTor.CodeSchedule.Library
 {
 	[Serializable]
 	public abstract class CodeScheduleProcess : MarshalByRefObject 

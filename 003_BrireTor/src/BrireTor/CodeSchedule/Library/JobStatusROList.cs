@@ -7,7 +7,7 @@ using Csla;
 using Csla.Data;
 using Csla.Core;
 
-namespace Acme.CodeSchedule.Library
+namespace BrireTor.CodeSchedule.Library
 {
     [Serializable]
     public class JobStatusROList : ReadOnlyListBase<JobStatusROList, JobStatus>

@@ -1,0 +1,7 @@
+namespace BrireTor.Common.Data
+{
+    public enum EnumDBType
+    {
+        SQLServer
+    }
+}

@@ -1,0 +1,8 @@
+namespace BrireTor.Common.Enums
+{
+    public enum EnumLoggingMode
+    {
+        MinimalDiagnostics,
+        DetailedDiagnostics
+    }
+}
