@@ -7,6 +7,7 @@ namespace BrireTor.CodeSchedule.Tests
     /// <summary>
     /// Points the user's application data folder (where the connection settings file lives) at a new temporary folder.
     /// </summary>
+    /// <remarks>Mono reads XDG_CONFIG_HOME for Environment.SpecialFolder.ApplicationData.</remarks>
     public sealed class SettingsFolder : IDisposable
     {
         private readonly string m_sOld = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");

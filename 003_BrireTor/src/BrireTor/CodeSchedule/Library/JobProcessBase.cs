@@ -253,6 +253,7 @@ namespace BrireTor.CodeSchedule.Library
         internal void Insert()
         {
             ExecuteInsert();
+            MarkOld();
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]

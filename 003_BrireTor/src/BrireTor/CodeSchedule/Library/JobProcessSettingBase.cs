@@ -205,6 +205,7 @@ namespace BrireTor.CodeSchedule.Library
 		internal void Insert()
 		{
 			ExecuteInsert();
+			MarkOld();
 		}
 
 		/// <summary>

@@ -472,6 +472,7 @@ namespace BrireTor.CodeSchedule.Library
 		internal void Insert()
 		{
 			ExecuteInsert();
+			MarkOld();
 		}
 
 		/// <summary>
@@ -520,7 +521,7 @@ namespace BrireTor.CodeSchedule.Library
 				{
 					using (SafeDataReader dr = new SafeDataReader(dalManager.ExecuteDataReader("JobScheduleGetByID", criteria.JobScheduleID)))
 					{
-						FetchObject(dr);
+						if (dr.Read()) FetchObject(dr);
 					}
 				}
 			}

@@ -277,6 +277,7 @@ namespace BrireTor.CodeSchedule.Library
 		internal void Insert()
 		{ 
 			ExecuteInsert(); 
+			MarkOld();
 		}
 
 		/// <summary>

@@ -185,6 +185,7 @@ namespace BrireTor.CodeSchedule.Library
 		internal void Insert()
 		{
 			ExecuteInsert();
+			MarkOld();
 		}
 
 		/// <summary>
