@@ -54,7 +54,7 @@ namespace BrireTor.CodeSchedule.UI
                 // check if connected to codeschedule database
                 ConnectionManager db = new ConnectionManager();
 
-                if (db.CanConnect() && db.IsValidDB("select top 1 jobid from job"))
+                if (db.CanConnect() && db.IsValidDB("select jobid from job limit 1"))
                 {
                     RegInfo = Register.ReadRegistrationFromDB();
                     if (RegInfo.IsTrial)

@@ -8,7 +8,7 @@ create table if not exists status (
 insert ignore into status (statuscode, description) values
     (6, 'Running'), (7, 'Stopping'), (8, 'Failed'), (9, 'Successful'), (10, 'Aborted'),
     (11, 'Starting'), (12, 'Running'), (13, 'Stopping'), (14, 'Failed'), (15, 'Successful'), (16, 'Aborted'),
-    (17, 'Unknown'), (18, 'Unknown');
+    (17, 'Unknown'), (18, 'Unknown'), (19, 'Started With Errors');
 
 create table if not exists configuration (
     smtpserver varchar(255) null,
@@ -82,6 +82,13 @@ create table if not exists jobschedule (
     isenabled tinyint(1) not null default 0,
     foreign key (jobid) references job (jobid) on delete cascade
 );
+
+-- the trial starts when the schema is first loaded; a registration key counts only when the maker's server accepts it
+create table if not exists registration (
+    trialstartdate datetime not null,
+    registrationkey varchar(255) null
+);
+insert into registration (trialstartdate) select now() from dual where not exists (select * from registration);
 
 create table if not exists jobstatus (
     jobstatusid int not null auto_increment primary key,
@@ -249,7 +256,7 @@ create or replace procedure JobStatusListGetRunning()
     select js.*, j.name as jobname, s.description as jobstatus from jobstatus js
         join job j on j.jobid = js.jobid
         left join status s on s.statuscode = js.jobstatuscode
-    where js.jobstatuscode = 6
+    where js.jobstatuscode in (6, 19)
     order by js.startdatetime //
 create or replace procedure JobStatusListGetHistory(pJobID int)
     select js.*, j.name as jobname, s.description as jobstatus from jobstatus js
@@ -270,7 +277,7 @@ create or replace procedure JobStatusDelete(pJobStatusID int)
 -- runs and process details that a stopped runner left Running (or Starting) become Unknown
 create or replace procedure JobStatusCleanUp()
 begin
-    update jobstatus set jobstatuscode = 17 where jobstatuscode = 6;
+    update jobstatus set jobstatuscode = 17 where jobstatuscode in (6, 19);
     update jobstatusdetail set processstatuscode = 18 where processstatuscode in (11, 12);
 end //
 

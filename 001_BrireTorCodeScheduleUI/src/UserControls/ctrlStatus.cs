@@ -84,7 +84,7 @@ namespace BrireTor.CodeSchedule.UI.UserControls
 
                     switch (status)
                     {
-                        case EnumJobStatus.Started:
+                        case EnumJobStatus.Running:
                             e.Value = ProjectResource.bullet_green;
                             break;
                         case EnumJobStatus.StartedWithErrors:

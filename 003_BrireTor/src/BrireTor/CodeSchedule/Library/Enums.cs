@@ -18,6 +18,7 @@ namespace BrireTor.CodeSchedule.Library
 		, Successful = 9
 		, Aborted = 10
 		, Unknown = 17
+		, StartedWithErrors = 19
 	}
 
 	public enum EnumProcessStatus: int
