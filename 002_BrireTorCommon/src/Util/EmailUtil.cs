@@ -97,7 +97,7 @@ namespace BrireTor.Common.Util
 
                     if (string.IsNullOrEmpty(SmtpServerUser))
                     {
-                        _mailClient.UseDefaultCredentials = true;
+                        _mailClient.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
                     }
                     else
                     {

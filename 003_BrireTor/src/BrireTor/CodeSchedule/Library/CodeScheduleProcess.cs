@@ -154,7 +154,7 @@ namespace BrireTor.CodeSchedule.Library
                 if (!string.IsNullOrEmpty(mstrAssemblyPath))
                 {
                     // Find the last delimiter so we can calculate the length
-                    int lastIndex = mstrAssemblyPath.LastIndexOf("\\");
+                    int lastIndex = mstrAssemblyPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     return mstrAssemblyPath.Substring(0, lastIndex + 1);
                 }
                 else return string.Empty;

@@ -40,7 +40,7 @@ namespace BrireTor.CodeSchedule.Library.Util
         {
             //Create our custome configuration and appdomain for our process
             //derive our process base from the path to the dll and name of dll
-            int pos = jobProcess.Process.AssemblyPath.LastIndexOf("\\");
+            int pos = jobProcess.Process.AssemblyPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             string sBase = jobProcess.Process.AssemblyPath.Substring(0, pos);
 
             //Create our custom configuration

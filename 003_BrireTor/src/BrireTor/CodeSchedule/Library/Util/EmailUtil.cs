@@ -58,7 +58,7 @@ namespace BrireTor.CodeSchedule.Library.Util
 
                 SmtpClient MyClient
            = new System.Net.Mail.SmtpClient(_smtpServer);
-                MyClient.UseDefaultCredentials = true;
+                MyClient.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
                 MyClient.Send(newMessage);
 
                 newMessage.Dispose();
