@@ -15,12 +15,12 @@ namespace Csla
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class TransactionalAttribute : Attribute
     {
+        /// <summary>
+        /// The data portal runs a method marked so inside a TransactionScope.
+        /// </summary>
         public TransactionalAttribute(TransactionalTypes transactionType)
         {
-            TransactionType = transactionType;
         }
-
-        public TransactionalTypes TransactionType { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Method)]
