@@ -40,13 +40,21 @@ namespace BrireTor.CodeSchedule.Tests
         public void DailyRunsAtItsTime()
         {
             JobSchedule late = NewSchedule(EnumFrequencyType.Daily, new DateTime(2020, 1, 1), 2359);
+            DateTime lateDay = DateTime.Now.Hour == 23 && DateTime.Now.Minute == 59 ? DateTime.Today.AddDays(1) : DateTime.Today;
             late.SetNextScheduledDateTime();
-            Assert.Equal(DateTime.Today.AddHours(23).AddMinutes(59), late.NextScheduledDateTime);
+            Assert.Equal(lateDay.AddHours(23).AddMinutes(59), late.NextScheduledDateTime);
 
-            JobSchedule early = NewSchedule(EnumFrequencyType.Daily, new DateTime(2020, 1, 1), 0);
-            DateTime expected = DateTime.Now.Hour == 0 && DateTime.Now.Minute == 0 ? DateTime.Today : DateTime.Today.AddDays(1);
-            early.SetNextScheduledDateTime();
-            Assert.Equal(expected, early.NextScheduledDateTime);
+            // at its start minute it has had today's run: it gets tomorrow
+            DateTime now;
+            JobSchedule current;
+            do
+            {
+                now = DateTime.Now;
+                current = NewSchedule(EnumFrequencyType.Daily, new DateTime(2020, 1, 1), now.Hour * 100 + now.Minute);
+                current.SetNextScheduledDateTime();
+            }
+            while (DateTime.Now.Minute != now.Minute);
+            Assert.Equal(now.Date.AddDays(1).AddHours(now.Hour).AddMinutes(now.Minute), current.NextScheduledDateTime);
 
             JobSchedule future = NewSchedule(EnumFrequencyType.Daily, new DateTime(2031, 3, 4), 615);
             future.SetNextScheduledDateTime();

@@ -25,7 +25,7 @@ namespace BrireTor.Common.Util
             theReader.XmlResolver = null;
             DataSet resultSet = new DataSet();
             resultSet.ReadXml(theReader);
-            return resultSet.Tables[3];
+            return resultSet.Tables["item"];
         }
     }
 }

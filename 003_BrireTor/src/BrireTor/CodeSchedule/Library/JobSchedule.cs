@@ -226,7 +226,7 @@ namespace BrireTor.CodeSchedule.Library
             else
             {
                 result = DateTimeUtil.GetToday();
-                if (DateTimeUtil.CompareTime(DateTime.Now.Hour, DateTime.Now.Minute, startCriteria.Hour, startCriteria.Minute) <= 0)
+                if (DateTimeUtil.CompareTime(DateTime.Now.Hour, DateTime.Now.Minute, startCriteria.Hour, startCriteria.Minute) < 0)
                 {
                     result = DateTimeUtil.AddTime(result, 0, this.GetStartTimeHour(), this.GetStartTimeMinute());
                 }
