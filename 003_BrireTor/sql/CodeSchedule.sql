@@ -251,13 +251,13 @@ create or replace procedure JobStatusListGet()
     select js.*, j.name as jobname, s.description as jobstatus from jobstatus js
         join job j on j.jobid = js.jobid
         left join status s on s.statuscode = js.jobstatuscode
-    order by js.startdatetime desc //
+    order by js.startdatetime desc, js.jobstatusid desc //
 create or replace procedure JobStatusListGetRunning()
     select js.*, j.name as jobname, s.description as jobstatus from jobstatus js
         join job j on j.jobid = js.jobid
         left join status s on s.statuscode = js.jobstatuscode
     where js.jobstatuscode in (6, 19)
-    order by js.startdatetime //
+    order by js.startdatetime, js.jobstatusid //
 create or replace procedure JobStatusListGetHistory(pJobID int)
     select js.*, j.name as jobname, s.description as jobstatus from jobstatus js
         join job j on j.jobid = js.jobid
