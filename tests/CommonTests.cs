@@ -58,6 +58,11 @@ namespace BrireTor.CodeSchedule.Tests
                 FileUtil.WildCardCopy(source, excluded, "txt", true, false);
                 Assert.Equal(1, FileUtil.GetDirectoryFileCount(excluded));
 
+                // extensions match whatever their case
+                string upper = Path.Combine(root, "upper");
+                FileUtil.WildCardCopy(source, upper, "TXT", false, false);
+                Assert.Equal(2, FileUtil.GetDirectoryFileCount(upper));
+
                 int sourceCount = 0, destCount = 0;
                 Assert.True(FileUtil.GetWildCardDirectoryFileCount(source, included, "txt", ref sourceCount, ref destCount));
                 Assert.Equal(1, FileUtil.GetWildCardDirectoryFileCount(source, "log"));
@@ -103,6 +108,11 @@ namespace BrireTor.CodeSchedule.Tests
             Assert.Equal(2, items.Rows.Count);
             Assert.Equal("First", items.Rows[0]["title"]);
             Assert.Equal(3, RSSHelper.GetRssFeed(feed).Rows.Count);
+
+            string empty = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString() + ".xml");
+            File.WriteAllText(empty, "<rss><channel><title>No news</title></channel></rss>");
+            Assert.Equal(0, RSSHelper.GetRssFeed(empty, 2).Rows.Count);
+            File.Delete(empty);
         }
 
         [Fact]

@@ -139,6 +139,7 @@ namespace BrireTor.Common.Data
             set
             {
                 m_oConnectionString = value;
+                m_oDataProvider = null;
             }
         }
 

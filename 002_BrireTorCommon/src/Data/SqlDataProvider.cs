@@ -33,8 +33,10 @@ namespace BrireTor.Common.Data
             {
                 if (m_oConnection == null)
                 {
-                    m_oConnection = new MySqlConnection(_connectionString);
-                    m_oConnection.Open();
+                    // kept only once open, so that a failed open is tried again
+                    MySqlConnection connection = new MySqlConnection(_connectionString);
+                    connection.Open();
+                    m_oConnection = connection;
                 }
                 return m_oConnection;
             }

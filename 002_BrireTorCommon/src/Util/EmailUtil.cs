@@ -65,6 +65,10 @@ namespace BrireTor.Common.Util
                 }
 
                 mailMsg.To.Add(To);
+                if (!string.IsNullOrEmpty(CC))
+                {
+                    mailMsg.CC.Add(CC);
+                }
 
                 mailMsg.Subject = Subject;
 
@@ -77,8 +81,14 @@ namespace BrireTor.Common.Util
                 mailMsg.Body = _mailBody;
                 mailMsg.IsBodyHtml = IsHtml;
 
-                MailClient.Send(mailMsg);
-                mailMsg.Dispose();
+                try
+                {
+                    MailClient.Send(mailMsg);
+                }
+                finally
+                {
+                    mailMsg.Dispose();
+                }
 
             }
             catch (Exception e)

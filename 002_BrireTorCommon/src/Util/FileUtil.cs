@@ -24,7 +24,7 @@ namespace BrireTor.Common.Util
         {
             try
             {
-                HybridDictionary _Dictionary = new HybridDictionary();
+                HybridDictionary _Dictionary = new HybridDictionary(true);
                 string[] _ArrayExtensions = Convert.ToString(Extension).Split(Convert.ToChar(","));
                 for (int i = 0; i <= _ArrayExtensions.Length - 1; i++)
                 {
@@ -104,7 +104,7 @@ namespace BrireTor.Common.Util
                     }
                     catch
                     {
-                        return;
+                        throw;
                     }
                 }
 
@@ -169,7 +169,7 @@ namespace BrireTor.Common.Util
         {
             try
             {
-                HybridDictionary _Dictionary = new HybridDictionary();
+                HybridDictionary _Dictionary = new HybridDictionary(true);
                 string[] _ArrayExtensions = Convert.ToString(Extension).Split(Convert.ToChar(","));
                 for (int i = 0; i <= _ArrayExtensions.Length - 1; i++)
                 {
@@ -287,7 +287,7 @@ namespace BrireTor.Common.Util
 
             try
             {
-                HybridDictionary _Dictionary = new HybridDictionary();
+                HybridDictionary _Dictionary = new HybridDictionary(true);
                 string[] _ArrayExtensions = Convert.ToString(Extension).Split(Convert.ToChar(","));
                 for (int i = 0; i <= _ArrayExtensions.Length - 1; i++)
                 {
@@ -320,7 +320,7 @@ namespace BrireTor.Common.Util
         /// <param name="Extension">File extension filter: Comma Seperated Extension List</param>
         public static bool GetWildCardDirectoryFileCount(string SourcePath, string DestinationPath, string Extension, ref int SourceCount, ref int DestCount)
         {
-            HybridDictionary _Dictionary = new HybridDictionary();
+            HybridDictionary _Dictionary = new HybridDictionary(true);
             SourceCount = 0;
             DestCount = 0;
             try

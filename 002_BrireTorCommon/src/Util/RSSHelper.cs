@@ -7,7 +7,7 @@ namespace BrireTor.Common.Util
     {
         public static DataTable GetRssFeed(string _Url, int _MaxEntries)
         {
-            DataTable _OriginTable = GetRssFeed(_Url);
+            DataTable _OriginTable = GetRssFeed(_Url) ?? new DataTable("item");
             DataTable _ResultsTable = _OriginTable.Clone();
             int _EntriesNum = 0;
             foreach (DataRow _Row in _OriginTable.Rows)
@@ -21,11 +21,13 @@ namespace BrireTor.Common.Util
 
         public static DataTable GetRssFeed(string _Url)
         {
-            XmlTextReader theReader = new XmlTextReader(_Url);
-            theReader.XmlResolver = null;
-            DataSet resultSet = new DataSet();
-            resultSet.ReadXml(theReader);
-            return resultSet.Tables["item"];
+            using (XmlTextReader theReader = new XmlTextReader(_Url))
+            {
+                theReader.XmlResolver = null;
+                DataSet resultSet = new DataSet();
+                resultSet.ReadXml(theReader);
+                return resultSet.Tables["item"];
+            }
         }
     }
 }
