@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using BrireTor.CodeSchedule.Library;
 using BrireTor.CodeSchedule.Library.Util;
@@ -113,6 +115,73 @@ namespace BrireTor.CodeSchedule.Tests
         }
 
         [Fact]
+        public void JobProcessListSavesEditsAndRemovals()
+        {
+            Job job = NewJob("Three steps");
+            Process logging = NewProcess("LoggingProcess", "Message");
+            JobProcess first = AddProcess(job, logging, 1, false, "one");
+            JobProcess second = AddProcess(job, logging, 2, false, "two");
+            JobProcess third = AddProcess(job, logging, 3, false, "three");
+            JobProcessList list = Job.GetJob(job.JobID).JobProcesses;
+            List<ListChangedType> changes = new List<ListChangedType>();
+            list.ListChanged += (sender, e) => changes.Add(e.ListChangedType);
+
+            // the list saves an edited child with its settings, and leaves it clean
+            JobProcess edited = list.GetItem(second.JobProcessID);
+            int settingChanges = 0;
+            edited.JobProcessSettings.ListChanged += (sender, e) => settingChanges++;
+            edited.JobProcessSettings.ResetBindings();
+            Assert.Equal(1, settingChanges);
+            edited.ContinueOnFailure = true;
+            edited.JobProcessSettings[0].SettingValue = "changed";
+            list.Save();
+            Assert.False(edited.IsDirty);
+            Assert.Equal("changed", JobProcess.GetJobProcess(second.JobProcessID).GetJobProcessSettings()["Message"]);
+
+            // a grid cancelling the edit of an existing row removes nothing; sorting tells bound views
+            list.CancelNew(0);
+            Assert.Equal(3, list.Count);
+            IBindingList bound = list;
+            bound.ApplySort(TypeDescriptor.GetProperties(typeof(JobProcess))["Sequence"], ListSortDirection.Descending);
+            Assert.Equal(ListChangedType.Reset, changes.Last());
+            bound.RemoveSort();
+            Assert.Equal(3, list.Count);
+
+            // the last and an inner item removed are deleted, and only they
+            list.Remove(list.GetItem(first.JobProcessID));
+            list.Remove(list.GetItem(third.JobProcessID));
+            list.Save();
+            Assert.Equal(ListChangedType.ItemDeleted, changes.Last());
+            Assert.Equal(new[] { second.JobProcessID }, Job.GetJob(job.JobID).JobProcesses.Select(p => p.JobProcessID).ToArray());
+        }
+
+        [Fact]
+        public void JobScheduleListSavesEditsAndRemovals()
+        {
+            TestDatabase.Execute("update jobschedule set isenabled = 0");
+            Job job = NewJob("Two schedules");
+            foreach (string name in new[] { "Early", "Late" })
+            {
+                JobSchedule schedule = JobSchedule.NewJobSchedule();
+                schedule.JobID = job.JobID;
+                schedule.Name = name;
+                schedule.FrequencyTypeCode = (int)EnumFrequencyType.Once;
+                schedule.StartDate = new DateTime(2030, 1, 1);
+                schedule.IsEnabled = true;
+                schedule.Save();
+            }
+            JobScheduleList list = JobScheduleList.GetJobScheduleList(true);
+            list.ResetBindings();
+            list[0].Description = "edited";
+            list.Save();
+            Assert.False(list[0].IsDirty);
+
+            list.Remove(list[1]);
+            list.Save();
+            Assert.Equal(new[] { "edited" }, JobScheduleList.GetJobScheduleList(true).Select(s => s.Description).ToArray());
+        }
+
+        [Fact]
         public void JobScheduleSavedAndListed()
         {
             Job job = NewJob("Scheduled");
@@ -176,6 +245,14 @@ namespace BrireTor.CodeSchedule.Tests
             Assert.Equal((int)EnumJobStatus.Unknown, history[0].JobStatusCode);
             Assert.Equal("Successful", history[1].JobStatusDisplay);
             Assert.Equal((int)EnumProcessStatus.Unknown, JobStatusDetail.GetJobStatusDetail(leftDetail.JobStatusDetailID).ProcessStatusCode);
+
+            // sorting tells bound views
+            JobStatusROList sorted = JobStatusROList.GetJobStatusROListHistory(job.JobID);
+            ListChangedType told = ListChangedType.ItemAdded;
+            sorted.ListChanged += (sender, e) => told = e.ListChangedType;
+            sorted.Sort("JobStatusID", true);
+            Assert.Equal(ListChangedType.Reset, told);
+            Assert.Equal(run.JobStatusID, sorted[0].JobStatusID);
         }
 
         [Fact]
@@ -203,6 +280,12 @@ namespace BrireTor.CodeSchedule.Tests
             Assert.True(manager.CanConnect());
             Assert.True(manager.IsValidDB("select jobid from job limit 1"));
             Assert.False(manager.IsValidDB("select jobid from nosuchtable limit 1"));
+
+            // a connection set after the first was used is the one tested
+            ConnectionString elsewhere = new ConnectionString();
+            elsewhere.DataSource = "nohost.invalid";
+            manager.ConnectionString = elsewhere;
+            Assert.False(manager.CanConnect());
         }
     }
 }

@@ -98,8 +98,12 @@ namespace BrireTor.CodeSchedule.Library
             string path = "";
             
             Log.LogDebug("ResolveReferenceEventHandler called for process [" + Name + "] ; Looking for assembly [" + args.Name + "]");
-            path = CodeBasePath + args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll";
+            int comma = args.Name.IndexOf(",");
+            path = CodeBasePath + (comma < 0 ? args.Name : args.Name.Substring(0, comma)) + ".dll";
             Log.LogDebug("ResolveReferenceEventHandler attempt to load assembly [" + path + "]");
+            // an assembly that is not in the process folder is left to the other lookups
+            if (!System.IO.File.Exists(path))
+                return null;
             assembly = Assembly.LoadFrom(path);
             return assembly;
         }

@@ -267,7 +267,7 @@ namespace BrireTor.CodeSchedule.Library
                         jobProcessSetting.JobProcessID = this.JobProcessID;
                     }
                 }
-                mobjJobProcessSettingList.Save();
+                mobjJobProcessSettingList = mobjJobProcessSettingList.Save();
             }
         }
 

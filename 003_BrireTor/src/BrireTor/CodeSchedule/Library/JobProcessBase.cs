@@ -253,6 +253,7 @@ namespace BrireTor.CodeSchedule.Library
         internal void Insert()
         {
             ExecuteInsert();
+            UpdateChildren();
             MarkOld();
         }
 
@@ -260,6 +261,8 @@ namespace BrireTor.CodeSchedule.Library
         internal void Update()
         {
             ExecuteUpdate();
+            UpdateChildren();
+            MarkOld();
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]

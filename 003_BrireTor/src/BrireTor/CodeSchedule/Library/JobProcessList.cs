@@ -150,9 +150,11 @@ namespace BrireTor.CodeSchedule.Library
             if(criteriaObject is JobProcessListCriteriaByJob)
             {
                 FetchByJobID(criteriaObject as JobProcessListCriteriaByJob);
+                RaiseListChangedEvents = true;
                 return;
             }
             Fetch();
+            RaiseListChangedEvents = true;
         }
         private void FetchByJobID(JobProcessListCriteriaByJob criteria)
         {
@@ -253,11 +255,21 @@ namespace BrireTor.CodeSchedule.Library
             RaiseListChangedEvents = true;
         }
         #endregion
+        private JobProcess _RemovedItem;
+
+        protected override void RemoveItem(int index)
+        {
+            // ListChanged gives only the index of the removed item
+            _RemovedItem = Items[index];
+            base.RemoveItem(index);
+        }
+
         protected override void OnListChanged(System.ComponentModel.ListChangedEventArgs e)
         {
-            var child = Items[e.NewIndex];
+            // a removed item is no longer in Items, and a reset names no item
+            var child = e.ListChangedType == ListChangedType.ItemDeleted ? _RemovedItem : e.NewIndex >= 0 && e.NewIndex < Items.Count ? Items[e.NewIndex] : null;
 
-            if (((Csla.Core.BusinessBase)child).IsValid && ((Csla.Core.BusinessBase)child).IsSavable)
+            if (child != null && ((Csla.Core.BusinessBase)child).IsValid && ((Csla.Core.BusinessBase)child).IsSavable)
             {
                 switch (e.ListChangedType)
                 {
@@ -277,11 +289,12 @@ namespace BrireTor.CodeSchedule.Library
                         break;
                     case ListChangedType.ItemDeleted:
                         // remove the child from the deleted list because
-                        // the child doesn't exist in the middle-tier
-                        // database - just in this in-memory collection.
+                        // it is deleted from the database right away,
+                        // as added and changed children are saved.
                         DeletedList.Remove(child);
-                        // now mark the child as deleted too
+                        // now mark the child as deleted too, and delete it
                         child.Delete();
+                        child.Save();
                         break;
                 }
             }
@@ -291,7 +304,7 @@ namespace BrireTor.CodeSchedule.Library
         #region BindingList/Sort Overrides
         public override void CancelNew(int itemIndex)
         {
-            Items.RemoveAt(itemIndex);
+            base.CancelNew(itemIndex);
         }
 
         public override void EndNew(int itemIndex)
@@ -348,15 +361,17 @@ namespace BrireTor.CodeSchedule.Library
                 items.Reverse();
             }
             _IsSortedCore = true;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         protected override void RemoveSortCore()
         {
             List<JobProcess> items = this.Items as List<JobProcess>;
 
-            _SortProperty = null;
             items.Sort(GetCurrentComparer());
+            _SortProperty = null;
             _IsSortedCore = false;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         private IComparer<JobProcess> GetCurrentComparer()

@@ -161,14 +161,16 @@ namespace BrireTor.CodeSchedule.Library
                 itemsList.Reverse();
 
             _isSortedCore = true;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
         /// <summary>Removes any applied sorting.</summary>
         protected override void RemoveSortCore()
         {
             List<JobProcess> itemsList = this.Items as List<JobProcess>;
-            _sortProperty = null;
             itemsList.Sort(GetCurrentComparer());
+            _sortProperty = null;
             _isSortedCore = false;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         /// <summary>Returns an instance of the correct compare class based upon the underlying field type the column represents.</summary>

@@ -25,7 +25,7 @@ namespace BrireTor.CodeSchedule.Library
 
         private JobProcessSetting(Csla.Data.SafeDataReader dr)
         {
-            base.FetchObject(dr);
+            FetchObject(dr);
             MarkOld();
         }
 

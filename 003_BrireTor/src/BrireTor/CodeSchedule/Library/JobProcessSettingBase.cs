@@ -215,6 +215,7 @@ namespace BrireTor.CodeSchedule.Library
 		internal void Update()
 		{
 			ExecuteUpdate();
+			MarkOld();
 		}
 
 		/// <summary>

@@ -176,6 +176,7 @@ namespace BrireTor.CodeSchedule.Library
         {
             JobProcessSettingListCriteria criteria = criteriaObject as JobProcessSettingListCriteria;
             Fetch(criteria);
+            RaiseListChangedEvents = true;
         }
         private void Fetch(JobProcessSettingListCriteria criteriaObject)
         {
@@ -258,15 +259,26 @@ namespace BrireTor.CodeSchedule.Library
         }
         #endregion
 
+        private JobProcessSetting _RemovedItem;
+
+        protected override void RemoveItem(int index)
+        {
+            // ListChanged gives only the index of the removed item
+            _RemovedItem = Items[index];
+            base.RemoveItem(index);
+        }
+
         protected override void OnListChanged(System.ComponentModel.ListChangedEventArgs e)
         {
             if (IsChild)
             {
+                base.OnListChanged(e);
                 return;
             }
-            var child = Items[e.NewIndex];
+            // a removed item is no longer in Items, and a reset names no item
+            var child = e.ListChangedType == ListChangedType.ItemDeleted ? _RemovedItem : e.NewIndex >= 0 && e.NewIndex < Items.Count ? Items[e.NewIndex] : null;
 
-            if (child.IsValid && child.IsSavable)
+            if (child != null && child.IsValid && child.IsSavable)
             {
                 switch (e.ListChangedType)
                 {
@@ -283,8 +295,10 @@ namespace BrireTor.CodeSchedule.Library
                         }
                         break;
                     case ListChangedType.ItemDeleted:
+                        // deleted from the database right away, as added and changed items are saved
                         DeletedList.Remove(child);
                         child.Delete();
+                        child.Save();
                         break;
                 }
             }
@@ -294,7 +308,7 @@ namespace BrireTor.CodeSchedule.Library
         #region BindingList/Sort Overrides
         public override void CancelNew(int itemIndex)
         {
-            Items.RemoveAt(itemIndex);
+            base.CancelNew(itemIndex);
         }
 
         public override void EndNew(int itemIndex)
@@ -350,15 +364,17 @@ namespace BrireTor.CodeSchedule.Library
                 items.Reverse();
             }
             _IsSortedCore = true;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         protected override void RemoveSortCore()
         {
             List<JobProcessSetting> items = this.Items as List<JobProcessSetting>;
 
-            _SortProperty = null;
             items.Sort(GetCurrentComparer());
+            _SortProperty = null;
             _IsSortedCore = false;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         private IComparer<JobProcessSetting> GetCurrentComparer()

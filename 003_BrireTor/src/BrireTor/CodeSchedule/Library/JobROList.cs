@@ -187,14 +187,16 @@ namespace BrireTor.CodeSchedule.Library
             if (direction == ListSortDirection.Descending)
                 list.Reverse();
             _IsSortedCore = true;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         protected override void RemoveSortCore()
         {
             List<Job> list = this.Items as List<Job>;
-            _SortProperty = null;
             list.Sort(GetCurrentComparer());
+            _SortProperty = null;
             _IsSortedCore = false;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         /// <summary>

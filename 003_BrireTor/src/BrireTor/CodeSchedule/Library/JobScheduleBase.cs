@@ -482,6 +482,7 @@ namespace BrireTor.CodeSchedule.Library
 		internal void Update()
 		{
 			ExecuteUpdate();
+			MarkOld();
 		}
 
 		/// <summary>

@@ -108,6 +108,7 @@ namespace BrireTor.CodeSchedule.Library {
 			if(criteriaObject is EnabledJobScheduleListCriteria)
 				FetchEnabled(criteriaObject as EnabledJobScheduleListCriteria);
 			else Fetch();
+			RaiseListChangedEvents = true;
 		}
 
 		private void FetchEnabled(EnabledJobScheduleListCriteria criteria)
@@ -209,10 +210,20 @@ namespace BrireTor.CodeSchedule.Library {
 			// turn list level events back on
 			RaiseListChangedEvents = true;
 		}
+		private JobSchedule _RemovedItem;
+
+		protected override void RemoveItem(int index)
+		{
+			// ListChanged gives only the index of the removed item
+			_RemovedItem = Items[index];
+			base.RemoveItem(index);
+		}
+
 		protected override void OnListChanged(ListChangedEventArgs e)
 		{
-			JobSchedule item = this.Items[e.NewIndex];
-			if(item.IsValid && item.IsSavable)
+			// a removed item is no longer in Items, and a reset names no item
+			JobSchedule item = e.ListChangedType == ListChangedType.ItemDeleted ? _RemovedItem : e.NewIndex >= 0 && e.NewIndex < Items.Count ? this.Items[e.NewIndex] : null;
+			if(item != null && item.IsValid && item.IsSavable)
 			{
 			switch (e.ListChangedType)
 			{
@@ -223,8 +234,10 @@ namespace BrireTor.CodeSchedule.Library {
 					if(item.IsDirty)item.Save();
 					break;
 				case ListChangedType.ItemDeleted:
+					// deleted from the database right away, as added and changed items are saved
 					DeletedList.Remove(item);
 					item.Delete();
+					item.Save();
 					break;
 			}
 			}
@@ -239,7 +252,7 @@ namespace BrireTor.CodeSchedule.Library {
 
 		public override void CancelNew(int itemIndex)
 		{
-			this.Items.RemoveAt(itemIndex);
+			base.CancelNew(itemIndex);
 		}
 		public override void EndNew(int itemIndex)
 		{
@@ -286,13 +299,15 @@ namespace BrireTor.CodeSchedule.Library {
 			if (direction == ListSortDirection.Descending)
 				list.Reverse();
 			_IsSortedCore = true;
+			OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 		}
 
 		protected override void RemoveSortCore() {
 			List<JobSchedule> list = Items as List<JobSchedule>;
-			_SortProperty = null;
 			list.Sort(GetCurrentComparer());
+			_SortProperty = null;
 			_IsSortedCore = false;
+			OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 		}
 
 		private IComparer<JobSchedule> GetCurrentComparer() {

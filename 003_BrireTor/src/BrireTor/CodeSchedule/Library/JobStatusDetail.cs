@@ -34,7 +34,7 @@ namespace BrireTor.CodeSchedule.Library
 
         private JobStatusDetail(SafeDataReader dr)
         {
-            base.FetchObject(dr);
+            FetchObject(dr);
             MarkOld();
         }
         #endregion

@@ -287,6 +287,7 @@ namespace BrireTor.CodeSchedule.Library
         internal void Update()
 		{    
 			ExecuteUpdate(); 
+			MarkOld();
 		}
 
 		/// <summary>

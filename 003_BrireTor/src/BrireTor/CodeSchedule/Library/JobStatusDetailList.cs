@@ -126,6 +126,7 @@ namespace BrireTor.CodeSchedule.Library
         protected override void DataPortal_Fetch(object criteriaObject)
         {
             Fetch(criteriaObject);
+            RaiseListChangedEvents = true;
         }
 
         /// <summary>
@@ -212,10 +213,20 @@ namespace BrireTor.CodeSchedule.Library
         /// <summary>
         /// Handles ListChanged event for the collection
         /// </summary>
+        private JobStatusDetail _RemovedItem;
+
+        protected override void RemoveItem(int index)
+        {
+            // ListChanged gives only the index of the removed item
+            _RemovedItem = this.Items[index];
+            base.RemoveItem(index);
+        }
+
         protected override void OnListChanged(System.ComponentModel.ListChangedEventArgs e)
         {
-            JobStatusDetail obj = this[e.NewIndex];
-            if (obj.IsValid && obj.IsSavable)
+            // a removed item is no longer in the list, and a reset names no item
+            JobStatusDetail obj = e.ListChangedType == System.ComponentModel.ListChangedType.ItemDeleted ? _RemovedItem : e.NewIndex >= 0 && e.NewIndex < this.Count ? this[e.NewIndex] : null;
+            if (obj != null && obj.IsValid && obj.IsSavable)
             {
                 switch (e.ListChangedType)
                 {
@@ -233,6 +244,7 @@ namespace BrireTor.CodeSchedule.Library
                         //deleted object save below
                         this.DeletedList.Remove(obj);
                         obj.Delete();
+                        obj.Save();
                         break;
                 }
             }
@@ -245,7 +257,7 @@ namespace BrireTor.CodeSchedule.Library
         /// <param name="itemIndex">The index of the object.</param>
         public override void CancelNew(int itemIndex)
         {
-            this.Items.RemoveAt(itemIndex);
+            base.CancelNew(itemIndex);
         }
         /// <summary>
         /// Ends the add-new operation.
@@ -321,14 +333,16 @@ namespace BrireTor.CodeSchedule.Library
             if (direction == ListSortDirection.Descending) itemsList.Reverse();
 
             _IsSortedCore = true;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         protected override void RemoveSortCore()
         {
             System.Collections.Generic.List<JobStatusDetail> itemsList = (this.Items as System.Collections.Generic.List<JobStatusDetail>);
-            _SortProperty = null;
             itemsList.Sort(GetCurrentComparer());
+            _SortProperty = null;
             _IsSortedCore = false;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         /// <summary>

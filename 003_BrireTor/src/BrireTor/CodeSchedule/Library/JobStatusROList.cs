@@ -141,16 +141,18 @@ namespace BrireTor.CodeSchedule.Library
                 itemsList.Reverse();
 
             _IsSortedCore = true;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         protected override void RemoveSortCore()
         {
             List<JobStatus> itemsList = this.Items as List<JobStatus>;
 
-            _SortProperty = null;
-
             itemsList.Sort(GetCurrentComparer());
+
+            _SortProperty = null;
             _IsSortedCore = false;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         private IComparer<JobStatus> GetCurrentComparer()

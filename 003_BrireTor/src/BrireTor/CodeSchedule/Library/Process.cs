@@ -103,7 +103,7 @@ namespace BrireTor.CodeSchedule.Library
                         child.ProcessID = this.ProcessID;
                     }
                 }
-                mobjProcessSettings.Save();
+                mobjProcessSettings = mobjProcessSettings.Save();
             }
             #endregion
         }

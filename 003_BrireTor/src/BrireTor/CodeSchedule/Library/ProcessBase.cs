@@ -243,12 +243,16 @@ namespace BrireTor.CodeSchedule.Library
         internal void Insert()
         {
             ExecuteInsert();
+            UpdateChildren();
+            MarkOld();
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
         internal void Update()
         {
             ExecuteUpdate();
+            UpdateChildren();
+            MarkOld();
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]

@@ -195,6 +195,7 @@ namespace BrireTor.CodeSchedule.Library
 		internal void Update()
 		{
 			ExecuteUpdate();
+			MarkOld();
 		}
 
 		/// <summary>

@@ -149,6 +149,7 @@ namespace BrireTor.CodeSchedule.Library
         {
             ProcessSettingListCriteria processSettingListCriteria = criteria as ProcessSettingListCriteria;
             Fetch(processSettingListCriteria);
+            RaiseListChangedEvents = true;
         }
 
         private void Fetch(ProcessSettingListCriteria criteriaObject)
@@ -250,13 +251,23 @@ namespace BrireTor.CodeSchedule.Library
         /// <summary>
         /// Saves the changed item right away when the list is not a child, and raises the ListChanged event
         /// </summary>
+        private ProcessSetting _RemovedItem;
+
+        protected override void RemoveItem(int index)
+        {
+            // ListChanged gives only the index of the removed item
+            _RemovedItem = Items[index];
+            base.RemoveItem(index);
+        }
+
         protected override void OnListChanged(ListChangedEventArgs e)
         {
             if (!IsChild)
             {
-                ProcessSetting child = Items[e.NewIndex];
+                // a removed item is no longer in Items, and a reset names no item
+                ProcessSetting child = e.ListChangedType == ListChangedType.ItemDeleted ? _RemovedItem : e.NewIndex >= 0 && e.NewIndex < Items.Count ? Items[e.NewIndex] : null;
                 // if we're not saving the entire list...
-                if (child.IsValid && child.IsSavable)
+                if (child != null && child.IsValid && child.IsSavable)
                 {
                     switch (e.ListChangedType)
                     {
@@ -273,8 +284,10 @@ namespace BrireTor.CodeSchedule.Library
                             }
                             break;
                         case ListChangedType.ItemDeleted:
+                            // deleted from the database right away, as added and changed items are saved
                             DeletedList.Remove(child);
                             child.Delete();
+                            child.Save();
                             break;
                     }
                 }
@@ -289,7 +302,7 @@ namespace BrireTor.CodeSchedule.Library
 
         public override void CancelNew(int itemIndex)
         {
-            Items.RemoveAt(itemIndex);
+            base.CancelNew(itemIndex);
         }
 
         public override void EndNew(int itemIndex)
@@ -342,14 +355,16 @@ namespace BrireTor.CodeSchedule.Library
             if (direction == ListSortDirection.Descending)
                 list.Reverse();
             _IsSortedCore = true;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         protected override void RemoveSortCore()
         {
             List<ProcessSetting> list = this.Items as List<ProcessSetting>;
-            _SortProperty = null;
             list.Sort(GetCurrentComparer());
+            _SortProperty = null;
             _IsSortedCore = false;
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace BrireTor.CodeSchedule.Library.Util
         public static CodeScheduleProcess CreateProcess(JobProcess jobProcess)
         {
             CodeScheduleProcess Result = null;
+            AppDomain ad = null;
 
             try
             {
@@ -17,7 +18,7 @@ namespace BrireTor.CodeSchedule.Library.Util
                 Assembly assembly = Assembly.LoadFrom(jobProcess.Process.AssemblyPath);
                 jobProcess.Process.AssemblyName = assembly.GetName().Name;
 
-                AppDomain ad = getAppDomain(jobProcess);
+                ad = getAppDomain(jobProcess);
                 if (ad != null)
                 {
                     //Create the process object and cast it to a CodeScheduleProcess
@@ -32,6 +33,12 @@ namespace BrireTor.CodeSchedule.Library.Util
             catch (Exception ex)
             {
                 Logger.Current.LogError(ex);
+                if (ad != null)
+                {
+                    // the process could not be made: its domain is not kept
+                    AppDomain.Unload(ad);
+                    Result = null;
+                }
             }
             return Result;
         }

@@ -29,7 +29,7 @@ namespace BrireTor.CodeSchedule.Library.Util
         {
             DateTime now = DateTime.Now;
 
-            return new DateTime(now.Year, DateTime.Now.Month, DateTime.Now.Day);
+            return new DateTime(now.Year, now.Month, now.Day);
         }
         /// <summary>
         /// Add days,hours,minutes to date

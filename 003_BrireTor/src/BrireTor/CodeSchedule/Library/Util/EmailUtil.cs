@@ -51,17 +51,25 @@ namespace BrireTor.CodeSchedule.Library.Util
                 System.Net.Mail.MailMessage newMessage = new System.Net.Mail.MailMessage();
                 newMessage.From = new MailAddress(this.From);
                 newMessage.To.Add(this.To);
+                if (!string.IsNullOrEmpty(this.CC))
+                    newMessage.CC.Add(this.CC);
                 newMessage.Subject = this.Subject;
 
                 newMessage.Body = Body + "<br/><br/>" + _emailFooter;
-                newMessage.IsBodyHtml = true;
+                newMessage.IsBodyHtml = this.MailFormat == MailFormat.Html;
 
                 SmtpClient MyClient
            = new System.Net.Mail.SmtpClient(_smtpServer);
                 MyClient.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
-                MyClient.Send(newMessage);
-
-                newMessage.Dispose();
+                try
+                {
+                    MyClient.Send(newMessage);
+                }
+                finally
+                {
+                    newMessage.Dispose();
+                    MyClient.Dispose();
+                }
             }
             catch(System.Exception exp) 
             {
