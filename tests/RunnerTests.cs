@@ -142,6 +142,21 @@ namespace BrireTor.CodeSchedule.Tests
         }
 
         [Fact]
+        public void ProcessThatCanNotStartFailsTheRun()
+        {
+            Job job = DatabaseTests.NewJob("Can not start");
+            Process unstartable = NewPlugIn(typeof(UnstartableProcess).Assembly.Location, typeof(UnstartableProcess).FullName);
+            DatabaseTests.AddProcess(job, unstartable, 1, false);
+            DueSchedule(job, 0);
+
+            JobStatus run = RunDueJobs(job);
+            Assert.Equal((int)EnumJobStatus.Failed, run.JobStatusCode);
+            JobStatusDetail detail = JobStatusDetailList.GetJobStatusDetailList(run.JobStatusID).Single();
+            Assert.Equal((int)EnumProcessStatus.Failed, detail.ProcessStatusCode);
+            Assert.Equal("The process can not start.", detail.Message);
+        }
+
+        [Fact]
         public void StartMarksARunLeftRunningUnknown()
         {
             Job job = DatabaseTests.NewJob("Left running");
@@ -176,12 +191,14 @@ namespace BrireTor.CodeSchedule.Tests
             {
                 BrireTor.Common.Util.EmailUtil common = new BrireTor.Common.Util.EmailUtil("a@localhost", "from@localhost", "Common mail", "body");
                 common.SmtpServer = "localhost";
+                common.CC = "c@localhost";
                 common.Send();
                 Library.Util.EmailUtil library = new Library.Util.EmailUtil("b@localhost", "from@localhost", "Library mail", "body");
                 library.SmtpServer = "localhost";
                 library.Send();
 
                 Assert.True(smtp.Received("Subject: Common mail"), smtp.Output);
+                Assert.Contains("c@localhost", smtp.Output);
                 Assert.True(smtp.Received("Subject: Library mail"), smtp.Output);
             }
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using BrireTor.CodeSchedule.Library;
 
@@ -11,6 +12,22 @@ namespace BrireTor.CodeSchedule.Tests
         public override bool Execute()
         {
             Thread.Sleep(Timeout.Infinite);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// A process plug-in that can not be started, for the runner's failed start.
+    /// </summary>
+    public class UnstartableProcess : CodeScheduleProcess
+    {
+        public override void Start()
+        {
+            throw new InvalidOperationException("The process can not start.");
+        }
+
+        public override bool Execute()
+        {
             return true;
         }
     }

@@ -193,6 +193,13 @@ namespace BrireTor.CodeSchedule.Service
                 JobStatusUtil.EndJobStatusDetail(detail.JobStatusDetailID, process.Status, process.Message);
                 return process.Status == EnumProcessStatus.Successful;
             }
+            catch (Exception ex)
+            {
+                // a process that can not be started or followed has failed
+                Logger.Current.LogError(ex);
+                JobStatusUtil.EndJobStatusDetail(detail.JobStatusDetailID, EnumProcessStatus.Failed, ex.Message);
+                return false;
+            }
             finally
             {
                 AppDomain.Unload(process.AppDomain);

@@ -24,6 +24,7 @@ namespace BrireTor.CodeSchedule.Service
             {
                 AppControl.Instance.LoggingMode = EnumLoggingMode.MinimalDiagnostics;
             }
+            Key.Close();
             AppControl.Instance.SingleConnection = true;
 
             JobRunner runner = new JobRunner();
