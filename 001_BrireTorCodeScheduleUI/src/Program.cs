@@ -45,6 +45,7 @@ namespace BrireTor.CodeSchedule.UI
                 {
                     AppControl.Instance.LoggingMode = EnumLoggingMode.MinimalDiagnostics;
                 }
+                Key.Close();
                 
                 AppControl.Instance.SingleConnection = true;
 

@@ -40,6 +40,8 @@ namespace TestProcess
                 catch (Exception e)
                 {
                     Log.LogError("Error sending email.", e);
+                    Message = e.Message;
+                    return false;
                 }
 
                 return true;

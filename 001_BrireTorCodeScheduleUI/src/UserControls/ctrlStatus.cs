@@ -113,6 +113,7 @@ namespace BrireTor.CodeSchedule.UI.UserControls
             frmStatusDetail frm = new frmStatusDetail();
             frm.Record = dgvMain.SelectedRows[0].DataBoundItem;
             frm.ShowDialog();
+            frm.Dispose();
         }
     }
 }
