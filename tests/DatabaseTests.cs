@@ -147,7 +147,8 @@ namespace BrireTor.CodeSchedule.Tests
             bound.RemoveSort();
             Assert.Equal(3, list.Count);
 
-            // the last and an inner item removed are deleted, and only they
+            // the last and an inner item removed are deleted, and only they, not an edited neighbour
+            edited.Sequence = 4;
             list.Remove(list.GetItem(first.JobProcessID));
             list.Remove(list.GetItem(third.JobProcessID));
             list.Save();
