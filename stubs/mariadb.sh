@@ -21,4 +21,4 @@ create user if not exists 'codeschedule'@'127.0.0.1' identified by 'codeschedule
 grant all on codeschedule.* to 'codeschedule'@'localhost';
 grant all on codeschedule.* to 'codeschedule'@'127.0.0.1';
 SQL
-mariadb codeschedule < "$here/003_BrireTor/sql/CodeSchedule.sql"
+mariadb codeschedule < "$here/BrireTor/sql/CodeSchedule.sql"
