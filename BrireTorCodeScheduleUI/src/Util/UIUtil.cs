@@ -91,8 +91,7 @@ namespace BrireTor.CodeSchedule.UI.Util
             Array arrNumbers = Enum.GetValues(EnumType);
             ArrayList list = new ArrayList();
 
-            int i = 0;
-            for (i = 0; i < arrValues.Length; i++)
+            for (int i = 0; i < arrValues.Length; i++)
             {
                 list.Add(new ListItem(Convert.ToString(arrValues.GetValue(i)), Convert.ToInt32(arrNumbers.GetValue(i))));
             }

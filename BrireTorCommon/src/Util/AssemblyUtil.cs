@@ -10,7 +10,7 @@ namespace BrireTor.Common.Util
         {
             try
             {
-                return  Assembly.GetEntryAssembly().FullName.Split(char.Parse(","))[0];
+                return  Assembly.GetEntryAssembly().FullName.Split(',')[0];
             }
             catch (Exception ex)
             {

@@ -25,7 +25,7 @@ namespace BrireTor.Common.Util
             try
             {
                 HybridDictionary _Dictionary = new HybridDictionary(true);
-                string[] _ArrayExtensions = Convert.ToString(Extension).Split(Convert.ToChar(","));
+                string[] _ArrayExtensions = Convert.ToString(Extension).Split(',');
                 for (int i = 0; i <= _ArrayExtensions.Length - 1; i++)
                 {
                     string oExtension = "." + _ArrayExtensions[i].Trim();
@@ -87,8 +87,6 @@ namespace BrireTor.Common.Util
                 if (File.Exists(Destination))
                 {
                     _IsReadOnlyFiles = ((File.GetAttributes(Destination) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly);
-                    FileAttributes _TheFileAttr = File.GetAttributes(Destination);
-                    FileAttributes _TheFileAttr1 = File.GetAttributes(Destination);
 
                     _IsSystemFile = ((File.GetAttributes(Destination) & FileAttributes.System) == FileAttributes.System);
                     try
@@ -170,7 +168,7 @@ namespace BrireTor.Common.Util
             try
             {
                 HybridDictionary _Dictionary = new HybridDictionary(true);
-                string[] _ArrayExtensions = Convert.ToString(Extension).Split(Convert.ToChar(","));
+                string[] _ArrayExtensions = Convert.ToString(Extension).Split(',');
                 for (int i = 0; i <= _ArrayExtensions.Length - 1; i++)
                 {
                     string oExtension = "." + _ArrayExtensions[i].Trim();
@@ -236,7 +234,6 @@ namespace BrireTor.Common.Util
                 if (!Directory.Exists(DirectoryPath)) { return; }
                 foreach (DirectoryInfo _Info in _DirectoryInfo.GetDirectories())
                 {
-                    string _NewDirectory = Path.Combine(DirectoryPath, _Info.Name);
                     DeleteDirectory(_Info.FullName);
                 }
                 foreach (FileInfo _FileInfo in _DirectoryInfo.GetFiles())
@@ -264,7 +261,6 @@ namespace BrireTor.Common.Util
                 if (!Directory.Exists(DirectoryPath)) { return 0; }
                 foreach (DirectoryInfo _Info in _DirectoryInfo.GetDirectories())
                 {
-                    string _NewDirectory = Path.Combine(DirectoryPath, _Info.Name);
                     _FilesCount += GetDirectoryFileCount(_Info.FullName);
                 }
                 _FilesCount += _DirectoryInfo.GetFiles().Length;
@@ -288,7 +284,7 @@ namespace BrireTor.Common.Util
             try
             {
                 HybridDictionary _Dictionary = new HybridDictionary(true);
-                string[] _ArrayExtensions = Convert.ToString(Extension).Split(Convert.ToChar(","));
+                string[] _ArrayExtensions = Convert.ToString(Extension).Split(',');
                 for (int i = 0; i <= _ArrayExtensions.Length - 1; i++)
                 {
                     string oExtension = "." + _ArrayExtensions[i].Trim();
@@ -325,7 +321,7 @@ namespace BrireTor.Common.Util
             DestCount = 0;
             try
             {
-                string[] _ArrayExtensions = Convert.ToString(Extension).Split(Convert.ToChar(","));
+                string[] _ArrayExtensions = Convert.ToString(Extension).Split(',');
                 for (int i = 0; i <= _ArrayExtensions.Length - 1; i++)
                 {
                     string oExtension = "." + _ArrayExtensions[i].Trim();
@@ -376,7 +372,7 @@ namespace BrireTor.Common.Util
             {
                 if (Path.Substring(0, 2) == "\\\\")
                 {
-                    int _Index = Path.IndexOf(char.Parse("\\"), 3);
+                    int _Index = Path.IndexOf('\\', 3);
                     return Path.Substring(0, _Index) + "\\";
                 }
                 else

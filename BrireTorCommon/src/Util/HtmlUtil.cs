@@ -12,9 +12,7 @@ namespace BrireTor.Common.Util
 	{
         public static string ConvertValueToText(string _Html)
         {
-            string __Result = string.Empty;
-            __Result = _Html.Replace("&amp;", "&");
-            return __Result;
+            return _Html.Replace("&amp;", "&");
         }
 
         public static string HtmlEncode(string _Text)

@@ -15,7 +15,6 @@ namespace BrireTor.CodeSchedule.Library
 		private string mstrName = string.Empty;
 		private string mstrMessage = string.Empty;
 		private EnumProcessStatus menmStatus = EnumProcessStatus.Successful;
-		private ILog log;
 		private string mstrAssemblyPath = string.Empty;
         private NameValueCollection mobjSettings;
         private Thread mobjThread;
@@ -94,18 +93,14 @@ namespace BrireTor.CodeSchedule.Library
         /// <returns></returns>
         private Assembly ResolveReferenceEventHandler(object sender, ResolveEventArgs args)
         {
-            Assembly assembly = null;
-            string path = "";
-            
             Log.LogDebug("ResolveReferenceEventHandler called for process [" + Name + "] ; Looking for assembly [" + args.Name + "]");
             int comma = args.Name.IndexOf(",");
-            path = CodeBasePath + (comma < 0 ? args.Name : args.Name.Substring(0, comma)) + ".dll";
+            string path = CodeBasePath + (comma < 0 ? args.Name : args.Name.Substring(0, comma)) + ".dll";
             Log.LogDebug("ResolveReferenceEventHandler attempt to load assembly [" + path + "]");
             // an assembly that is not in the process folder is left to the other lookups
             if (!System.IO.File.Exists(path))
                 return null;
-            assembly = Assembly.LoadFrom(path);
-            return assembly;
+            return Assembly.LoadFrom(path);
         }
 
         /// <summary>

@@ -357,14 +357,14 @@ namespace BrireTor.CodeSchedule.Library
             {
             _LastRanDateTime = reader.GetDateTime("LastRanDateTime");
             }
-            catch (Exception ex)
+            catch
             {
             }
             try
             {
             _NextScheduledDateTime = reader.GetDateTime("NextScheduledDateTime");
             }
-            catch (Exception ex)
+            catch
             {
             }
 

@@ -410,7 +410,7 @@ namespace BrireTor.CodeSchedule.Library
                 if (x == null)
                     return -1;
 
-                return ((int)x.JobProcessID).CompareTo((int)y.JobProcessID);
+                return x.JobProcessID.CompareTo(y.JobProcessID);
             }
 
             #endregion
@@ -424,7 +424,7 @@ namespace BrireTor.CodeSchedule.Library
                 if (x == null)
                     return -1;
 
-                return ((int)x.JobID).CompareTo((int)y.JobID);
+                return x.JobID.CompareTo(y.JobID);
             }
 
             #endregion
@@ -438,7 +438,7 @@ namespace BrireTor.CodeSchedule.Library
                 if (x == null)
                     return -1;
 
-                return ((int)x.ProcessID).CompareTo((int)y.ProcessID);
+                return x.ProcessID.CompareTo(y.ProcessID);
             }
 
             #endregion
@@ -452,7 +452,7 @@ namespace BrireTor.CodeSchedule.Library
                 if (x == null)
                     return -1;
 
-                return ((int)x.Sequence).CompareTo((int)y.Sequence);
+                return x.Sequence.CompareTo(y.Sequence);
             }
 
             #endregion

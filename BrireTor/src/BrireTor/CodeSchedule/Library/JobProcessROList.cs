@@ -177,7 +177,7 @@ namespace BrireTor.CodeSchedule.Library
         /// <returns>A comparer.</returns>
         private IComparer<JobProcess> GetCurrentComparer()
         {
-            IComparer<JobProcess> comparer = null; comparer = null;
+            IComparer<JobProcess> comparer = null;
             if (SortPropertyCore == null)
                 return comparer;
 

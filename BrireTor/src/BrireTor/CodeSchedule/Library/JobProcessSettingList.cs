@@ -154,7 +154,7 @@ namespace BrireTor.CodeSchedule.Library
         /// <returns>A reference to the fetched <see cref="JobProcessSettingList"/> object.</returns>
         public static JobProcessSettingList GetJobProcessSettingList(int JobProcessID,bool IsChild)
         {
-            return DataPortal.Fetch<JobProcessSettingList>(new JobProcessSettingListCriteria((int)JobProcessID,(bool)IsChild));
+            return DataPortal.Fetch<JobProcessSettingList>(new JobProcessSettingListCriteria(JobProcessID,IsChild));
         }
         #endregion
 

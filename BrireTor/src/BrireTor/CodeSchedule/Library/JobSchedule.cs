@@ -84,8 +84,7 @@ namespace BrireTor.CodeSchedule.Library
             {
                 SetNextScheduledDateTime();
             }
-            TimeSpan ts = new TimeSpan();
-            ts = DateTime.Now.Subtract(LastRanDateTime);
+            TimeSpan ts = DateTime.Now.Subtract(LastRanDateTime);
             if (ts.TotalSeconds < 60) return false;
             ts = DateTime.Now.Subtract(NextScheduledDateTime);
             if (ts.TotalSeconds >= 0 & ts.TotalSeconds < 60)
@@ -251,21 +250,20 @@ namespace BrireTor.CodeSchedule.Library
 
         private DateTime getNextScheduleDateTimeRepeating()
         {
-            DateTime result;
-            result = this.LastRanDateTime.AddMinutes(this.RepeatingFrequency);
+            DateTime result = this.LastRanDateTime.AddMinutes(this.RepeatingFrequency);
             if (DateTime.Now.CompareTo(result) > 0) return System.DateTime.Now;
             return result;
         }
 
         public double GetStartTimeHour()
         {
-            string st = this.StartTime.ToString().Trim().PadLeft(4, char.Parse("0"));
+            string st = this.StartTime.ToString().Trim().PadLeft(4, '0');
             return Convert.ToDouble(st.Substring(0, 2));
         }
 
         public double GetStartTimeMinute()
         {
-            string st = this.StartTime.ToString().Trim().PadLeft(4, char.Parse("0"));
+            string st = this.StartTime.ToString().Trim().PadLeft(4, '0');
             return Convert.ToDouble(st.Substring(2, 2));
         }
 

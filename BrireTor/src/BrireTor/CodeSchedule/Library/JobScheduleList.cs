@@ -115,8 +115,7 @@ namespace BrireTor.CodeSchedule.Library {
 		{			
 			using (var dalManager = new SqlDataProvider()) {
 				using (SafeDataReader r = new SafeDataReader(dalManager.ExecuteDataReader("JobScheduleListGetByEnabled",criteria.Enabled))) {
-					JobScheduleList tmp = this;
-					GenerateListFromReader(r, ref tmp);
+					GenerateListFromReader(r, this);
 				}
 			}
 		}
@@ -126,8 +125,7 @@ namespace BrireTor.CodeSchedule.Library {
 		{
 			using (var dalManager = new SqlDataProvider()) {
 				using (SafeDataReader r = new SafeDataReader(dalManager.ExecuteDataReader("JobScheduleListGet"))) {
-					JobScheduleList tmp = this;
-					GenerateListFromReader(r, ref tmp);
+					GenerateListFromReader(r, this);
 				}
 			}
 		}
@@ -140,7 +138,7 @@ namespace BrireTor.CodeSchedule.Library {
 		/// </summary>
 		/// <param name="reader">SafeDataReader from the DAL</param>
 		/// <param name="list">Current List<T> instance</param>
-		private static void GenerateListFromReader(SafeDataReader reader, ref JobScheduleList list)
+		private static void GenerateListFromReader(SafeDataReader reader, JobScheduleList list)
 		{
 			while (reader.Read()) {
 				JobSchedule item = JobSchedule.EmptyJobScheduleAsChild();
@@ -312,7 +310,6 @@ namespace BrireTor.CodeSchedule.Library {
 
 		private IComparer<JobSchedule> GetCurrentComparer() {
 			IComparer<JobSchedule> comparer = null;
-			comparer = null;
 			if (SortPropertyCore == null) return comparer;
 			switch (SortPropertyCore.Name) {
 				case "JobScheduleID":

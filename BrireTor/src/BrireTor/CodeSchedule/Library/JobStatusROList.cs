@@ -158,7 +158,6 @@ namespace BrireTor.CodeSchedule.Library
         private IComparer<JobStatus> GetCurrentComparer()
         {
             IComparer<JobStatus> comparer = null;
-            comparer = null;
 
             if (this.SortPropertyCore == null) return comparer;
             else

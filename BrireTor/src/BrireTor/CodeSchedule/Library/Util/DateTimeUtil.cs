@@ -15,10 +15,10 @@ namespace BrireTor.CodeSchedule.Library.Util
         public static int CompareTime(int Hour1,int Minute1,int Hour2,int Minute2)
         {
             string hourMinute1 = Hour1.ToString();
-            hourMinute1 += Minute1.ToString().PadLeft(2, char.Parse("0"));
+            hourMinute1 += Minute1.ToString().PadLeft(2, '0');
 
             string hourMinute2 = Hour2.ToString();
-            hourMinute2 += Minute2.ToString().PadLeft(2, char.Parse("0"));
+            hourMinute2 += Minute2.ToString().PadLeft(2, '0');
 
             int hourMinute1Value = Convert.ToInt32(hourMinute1);
             int hourMinute2Value = Convert.ToInt32(hourMinute2);
