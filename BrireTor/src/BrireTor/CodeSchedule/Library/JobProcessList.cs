@@ -163,8 +163,7 @@ namespace BrireTor.CodeSchedule.Library
             {
                 using (SafeDataReader reader = new SafeDataReader(Provider.ExecuteDataReader("JobProcessListGetByJobID", criteria.JobID)))
                 {
-                    JobProcessList JobProcessList = this;
-                    GenerateListFromReader(reader, ref JobProcessList);
+                    GenerateListFromReader(reader, this);
                 }
             }
         }
@@ -174,12 +173,11 @@ namespace BrireTor.CodeSchedule.Library
             {
                 using (SafeDataReader reader = new SafeDataReader(Provider.ExecuteDataReader("JobProcessListGet")))
                 {
-                    JobProcessList JobProcessList = this;
-                    GenerateListFromReader(reader, ref JobProcessList);
+                    GenerateListFromReader(reader, this);
                 }
             }
         }
-        private static void GenerateListFromReader(SafeDataReader reader, ref JobProcessList list)
+        private static void GenerateListFromReader(SafeDataReader reader, JobProcessList list)
         {
             while (reader.Read())
             {

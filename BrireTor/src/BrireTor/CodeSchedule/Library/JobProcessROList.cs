@@ -96,8 +96,7 @@ namespace BrireTor.CodeSchedule.Library
             {
                 using (SafeDataReader dr = new SafeDataReader(dalManager.ExecuteDataReader("JobProcessListGetByJobID", criteriaObject.JobID)))
                 {
-                    JobProcessROList list = this;
-                    GenerateListFromReader(dr, ref list);
+                    GenerateListFromReader(dr, this);
                     dr.Close();
                 }
             }
@@ -109,7 +108,7 @@ namespace BrireTor.CodeSchedule.Library
         /// </summary>
         /// <param name="reader">The SafeDataReader.</param>
         /// <param name="list">The list.</param>
-        private static void GenerateListFromReader(SafeDataReader reader, ref JobProcessROList list)
+        private static void GenerateListFromReader(SafeDataReader reader, JobProcessROList list)
         {
             while (reader.Read())
             {

@@ -184,16 +184,15 @@ namespace BrireTor.CodeSchedule.Library
             {
                 using (SafeDataReader reader = new SafeDataReader(Provider.ExecuteDataReader("JobProcessSettingListGetByJobProcess", criteriaObject.JobProcessID)))
                 {
-                    JobProcessSettingList JobProcessSettingList = this;
                     if (criteriaObject.IsChild)
                     {
-                        JobProcessSettingList.MarkAsChild();
+                        MarkAsChild();
                     }
-                    GenerateListFromReader(reader, ref JobProcessSettingList);
+                    GenerateListFromReader(reader, this);
                 }
             }
         }
-        private static void GenerateListFromReader(SafeDataReader reader, ref JobProcessSettingList list)
+        private static void GenerateListFromReader(SafeDataReader reader, JobProcessSettingList list)
         {
             while (reader.Read())
             {

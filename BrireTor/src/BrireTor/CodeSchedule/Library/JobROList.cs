@@ -116,8 +116,7 @@ namespace BrireTor.CodeSchedule.Library
                 {
                     using (SafeDataReader reader = new SafeDataReader(provider.ExecuteDataReader("JobListGet")))
                     {
-                        JobROList list = this;
-                        GenerateListFromReader(reader, ref list);
+                        GenerateListFromReader(reader, this);
                         reader.Close();
                     }                    
                 }
@@ -133,7 +132,7 @@ namespace BrireTor.CodeSchedule.Library
 
         #region Support Methods
 
-        private static void GenerateListFromReader(SafeDataReader reader, ref JobROList list)
+        private static void GenerateListFromReader(SafeDataReader reader, JobROList list)
         {
             while (reader.Read())
             {

@@ -140,13 +140,12 @@ namespace BrireTor.CodeSchedule.Library
             {
             using (SafeDataReader dr = new SafeDataReader(data.ExecuteDataReader("JobStatusDetailListGetByJobStatusID", new object[] { criteria.JobStatusID })))
             {
-                JobStatusDetailList target = this;
-                GenerateListFromReader(dr, ref target);
+                GenerateListFromReader(dr, this);
             }
           }
         }
 
-        private static void GenerateListFromReader(SafeDataReader reader, ref JobStatusDetailList list)
+        private static void GenerateListFromReader(SafeDataReader reader, JobStatusDetailList list)
         {
             while (reader.Read())
             {

@@ -115,11 +115,10 @@ namespace BrireTor.CodeSchedule.Library
             {
                 using (SafeDataReader reader = new SafeDataReader(provider.ExecuteDataReader("ProcessListGet")))
                 {
-                    ProcessROList list = this;
                     while (reader.Read())
                     {
                         Process obj = Process.GetProcess(reader);
-                        list.Add(obj);
+                        Add(obj);
                     }
                     reader.Close();
                 }
@@ -131,7 +130,7 @@ namespace BrireTor.CodeSchedule.Library
 
         #region Support Methods
 
-        private static void GenerateListFromReader(SafeDataReader reader, ref ProcessROList list)
+        private static void GenerateListFromReader(SafeDataReader reader, ProcessROList list)
         {
             while (reader.Read())
             {

@@ -158,10 +158,9 @@ namespace BrireTor.CodeSchedule.Library
             {
                 using (SafeDataReader reader = new SafeDataReader(provider.ExecuteDataReader("ProcessSetting_ListGetByProcessID", criteriaObject.ProcessID)))
                 {
-                    ProcessSettingList list = this;
                     if (criteriaObject.IsChild)
-                        list.MarkAsChild();
-                    GenerateListFromReader(reader, ref list);
+                        MarkAsChild();
+                    GenerateListFromReader(reader, this);
                     reader.Close();
                 }
             }
@@ -171,7 +170,7 @@ namespace BrireTor.CodeSchedule.Library
 
         #region Support Methods
 
-        private static void GenerateListFromReader(SafeDataReader reader, ref ProcessSettingList list)
+        private static void GenerateListFromReader(SafeDataReader reader, ProcessSettingList list)
         {
             while (reader.Read())
             {
