@@ -11,11 +11,11 @@ namespace TestProcess
         // dummy logging process
         public override bool Execute()
         {
-            string messageFromConfigFile = GetSetting("Message");            
+            string message = GetSetting("Message");            
             
             for (int i = 1; i <= 5; i++)
             {
-                Log.LogInfo(messageFromConfigFile + " - [logging process] call " + i);
+                Log.LogInfo(message + " - [logging process] call " + i);
                 Message = "executing call " + i;
                 Thread.Sleep(5000);
             }

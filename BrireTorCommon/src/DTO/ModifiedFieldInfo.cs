@@ -8,8 +8,8 @@ namespace BrireTor.Common.DTO
     public class ModifiedFieldInfo
     {
         private string m_sName = string.Empty;
-        private object m_sOriginalValue;
-        private object m_sCurrentValue;
+        private object m_oOriginalValue;
+        private object m_oCurrentValue;
 
         /// <summary>
         /// 当前发生了修改的字段名称
@@ -22,14 +22,14 @@ namespace BrireTor.Common.DTO
 
         public object OriginalValue
         {
-            get { return m_sOriginalValue; }
-            set { m_sOriginalValue = value; }
+            get { return m_oOriginalValue; }
+            set { m_oOriginalValue = value; }
         }
 
         public object CurrentValue
         {
-            get { return m_sCurrentValue; }
-            set { m_sCurrentValue = value; }
+            get { return m_oCurrentValue; }
+            set { m_oCurrentValue = value; }
         }
 
 

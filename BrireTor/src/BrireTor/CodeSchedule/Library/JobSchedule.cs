@@ -150,16 +150,16 @@ namespace BrireTor.CodeSchedule.Library
             }
 
             int inDay = this.DayOfMonth;
-            int inXDayOfCurrentMonth = 0;
+            int daysInMonth = 0;
             if (this.DayOfMonth < dtCriteria.Day)
             {
 
                 dtCriteria = dtCriteria.AddMonths(1);
             }
-            inXDayOfCurrentMonth = DateTimeUtil.GetDaysInMonth(dtCriteria.Month, dtCriteria.Year);
-            if (inXDayOfCurrentMonth < this.DayOfMonth)
+            daysInMonth = DateTimeUtil.GetDaysInMonth(dtCriteria.Month, dtCriteria.Year);
+            if (daysInMonth < this.DayOfMonth)
             {
-                inDay = inXDayOfCurrentMonth;
+                inDay = daysInMonth;
             }
             dtCriteria = new DateTime(dtCriteria.Year, dtCriteria.Month, inDay, dtCriteria.Hour, dtCriteria.Minute, 0);
             if (dtCriteria.CompareTo(endCriteria) > 0) return DateTime.MinValue;

@@ -283,9 +283,9 @@ namespace BrireTor.CodeSchedule.Library {
 		}
 
 		public void Sort(String propertyName, Boolean isAscending) {
-			var pdctr = TypeDescriptor.GetProperties(typeof(JobSchedule));
+			var properties = TypeDescriptor.GetProperties(typeof(JobSchedule));
 			_SortDirection = isAscending ? ListSortDirection.Ascending : ListSortDirection.Descending;
-			ApplySortCore(pdctr[propertyName], _SortDirection);
+			ApplySortCore(properties[propertyName], _SortDirection);
 		}
 
 		protected override void ApplySortCore(PropertyDescriptor property, ListSortDirection direction) {

@@ -447,9 +447,9 @@ namespace BrireTor.CodeSchedule.Library
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			var IObj = obj as Process;
-			if (IObj == null) return false; //not equal if the object is not a Process
-			return Equals(IObj);
+			var item = obj as Process;
+			if (item == null) return false; //not equal if the object is not a Process
+			return Equals(item);
 		}
 
 		public bool Equals(Process obj)
