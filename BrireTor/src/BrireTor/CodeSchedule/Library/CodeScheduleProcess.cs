@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using System.Reflection;
 using System.Threading;
 using System.Web;
-using log4net;
 
 namespace BrireTor.CodeSchedule.Library
 {
